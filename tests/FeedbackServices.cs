@@ -1,7 +1,9 @@
 namespace GALREVAN.BaseFeedback.Business.Tests
 {
+    using GALREVAN.BaseFeedback.Business.Models;
     using GALREVAN.BaseFeedback.Example;
     using GALREVAN.BaseService.DB;
+    using GALREVAN.BaseService.Entities;
     using Microsoft.Extensions.Configuration;
     using Microsoft.Extensions.DependencyInjection;
 
@@ -26,6 +28,20 @@ namespace GALREVAN.BaseFeedback.Business.Tests
         {
             using var scope = Provider.CreateScope();
             return await call(scope.ServiceProvider.GetRequiredService<IFeedbackService>());
+        }
+
+        public static Task<IEnumerable<FeedbackEntity>> Seed(Guid applicationId, params FeedbackEntity[] feedbacks)
+        {
+            return Call(s => s.SaveAsync(applicationId, feedbacks, Guid.NewGuid()));
+        }
+
+        /// <summary>
+        /// The subjects that ListAllAsync returns, in ordinal order, joined with commas.
+        /// </summary>
+        public static async Task<string> Subjects(Guid applicationId, FeedbackQueryModel query)
+        {
+            var feedbacks = await Call(s => s.ListAllAsync(applicationId, query));
+            return string.Join(",", feedbacks.Select(x => x.Subject).Order(StringComparer.Ordinal));
         }
     }
 }
