@@ -6,6 +6,9 @@ namespace GALREVAN.BaseFeedback.Business.Tests
     using Xunit;
     using static FeedbackServices;
 
+    /// <summary>
+    /// One test per job of IFeedbackService, and the repository faults that the jobs met.
+    /// </summary>
     public class FeedbackServiceTests
     {
         private readonly Guid _applicationId = Guid.NewGuid();
